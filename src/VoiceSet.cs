@@ -457,10 +457,10 @@ namespace MemoryGame
 			int engVoiceIndex = -1, chinVoiceIndex = -1;
 			int iNumEngVoice = 0, iNumChinVoice = 0;
 
-			string sysPath = Environment.SystemDirectory;
+			string sysPath = Environment.ExpandEnvironmentVariables("%SystemRoot%\\system32");
 			int ii = sysPath.IndexOf("system32");
-			// Cuts the system directory at "system32" to get the Windows folder with its trailing
-			// separator. For example, C:\Windows\system32 gives index 11 and leaves C:\Windows\.
+			// Cuts the system directory under SystemRoot at "system32" to get the Windows folder with
+			// its trailing separator. For example, C:\Windows\system32 gives index 11 and leaves C:\Windows\.
 			// The search is case-sensitive.
 			string windowsPath = sysPath.Remove(ii, sysPath.Length - ii);
 			
@@ -746,7 +746,7 @@ namespace MemoryGame
                 currentCharacter = msAgent.SelectedItem.ToString();
 
                 string acsPath;
-                string sysPath = Environment.SystemDirectory;
+                string sysPath = Environment.ExpandEnvironmentVariables("%SystemRoot%\\system32");
                 int ii = sysPath.IndexOf("system32");
                 // Same Windows folder derivation as in Load, e.g. C:\Windows\system32 becomes
                 // C:\Windows\.
@@ -885,7 +885,7 @@ namespace MemoryGame
 		{
 			string sysPath, windowsPath, filePath;
 
-			sysPath = Environment.SystemDirectory;
+			sysPath = Environment.ExpandEnvironmentVariables("%SystemRoot%\\system32");
 			int ii = sysPath.IndexOf("system32");
 			windowsPath = sysPath.Remove(ii, sysPath.Length - ii);
 

@@ -12,7 +12,7 @@ using System.Runtime.Serialization.Formatters.Binary;
 using Microsoft.Win32;
 using System.Windows.Forms;
 
-using TorroRo_Shared;
+using NextGame_Shared;
 
 namespace MemoryGame
 {
