@@ -48,6 +48,7 @@ namespace SpeechLib
 			// Windows lists subkeys in alphabetical order, Mono's registry in no set order.
 			string[] names = tokens.GetSubKeyNames();
 			Array.Sort(names, StringComparer.OrdinalIgnoreCase);
+			int required = Pairs(RequiredAttributes).Length;
 			List<VoiceToken> all = new List<VoiceToken>();
 			foreach (string name in names)
 			{
@@ -59,7 +60,7 @@ namespace SpeechLib
 						token.Attributes[attribute] = attributes.GetValue(attribute).ToString();
 					attributes.Close();
 				}
-				if (token.Matches(RequiredAttributes) == Pairs(RequiredAttributes).Length)
+				if (token.Matches(RequiredAttributes) == required)
 					all.Add(token);
 			}
 			tokens.Close();
