@@ -700,12 +700,15 @@ namespace MemoryGame
 		}
 
 		/// <summary>
-		/// Copies the bar into the shared voice as it moves. The voice is created in Load, so this
-		/// relies on Load having reached that step.
+		/// Copies the bar into the shared voice as it moves. The voice is created in Load; when that
+		/// failed, only the bar moves, and Apply still reads its value.
 		/// </summary>
 		private void trackBar1_Scroll(object sender, System.EventArgs e)
 		{
-            voice.Rate = RateBar.Value;
+			if (voice != null)
+			{
+				voice.Rate = RateBar.Value;
+			}
 		}
 
 
@@ -714,7 +717,10 @@ namespace MemoryGame
 		/// </summary>
 		private void trackBar2_Scroll(object sender, System.EventArgs e)
 		{
-			voice.Volume = VolumeBar.Value;
+			if (voice != null)
+			{
+				voice.Volume = VolumeBar.Value;
+			}
 		}
 
 
@@ -726,14 +732,22 @@ namespace MemoryGame
 		/// </summary>
 		private void buttonApply_Click(object sender, System.EventArgs e)
 		{
-            if (!NextGame_Shared.SharedCode.IsVista())
+            // A list with nothing selected, as when no character file or no voice was found,
+            // leaves the saved name.
+            if (!NextGame_Shared.SharedCode.IsVista() && msAgent.SelectedItem != null)
             {
                 currentCharacter = msAgent.SelectedItem.ToString();
             }
 
 			// 測試紀錄目標 Voice 以及聲音測試
-			voiceEngName = engVoice.SelectedItem.ToString();
-			voiceChinName = chinVoice.SelectedItem.ToString();
+			if (engVoice.SelectedItem != null)
+			{
+				voiceEngName = engVoice.SelectedItem.ToString();
+			}
+			if (chinVoice.SelectedItem != null)
+			{
+				voiceChinName = chinVoice.SelectedItem.ToString();
+			}
 			voiceRate = RateBar.Value;
 			voiceVolume = VolumeBar.Value;
 
@@ -743,7 +757,10 @@ namespace MemoryGame
 
             if (checkboxShowAgent.Checked == true && !NextGame_Shared.SharedCode.IsVista())
             {
-                currentCharacter = msAgent.SelectedItem.ToString();
+                if (msAgent.SelectedItem != null)
+                {
+                    currentCharacter = msAgent.SelectedItem.ToString();
+                }
 
                 string acsPath;
                 string sysPath = Environment.ExpandEnvironmentVariables("%SystemRoot%\\system32");
@@ -815,12 +832,18 @@ namespace MemoryGame
 
 			engVoice.SelectedItem = variableEngVoice;
 			chinVoice.SelectedItem = variableChinVoice;
-			msAgent.SelectedIndex = 0;
+			if (msAgent.Items.Count > 0)
+			{
+				msAgent.SelectedIndex = 0;
+			}
 			VolumeBar.Value = 100;
 			RateBar.Value = 0;
 
-            voice.Volume = 100;
-            voice.Rate = 0;
+			if (voice != null)
+			{
+				voice.Volume = 100;
+				voice.Rate = 0;
+			}
 		}
 
 		/// <summary>
@@ -1088,7 +1111,7 @@ namespace MemoryGame
 				voice.Voice = voice.GetVoices("Name=" + engVoice.SelectedItem.ToString(), "Language=409").Item(0);
 				voice.Speak("", (SpeechLib.SpeechVoiceSpeakFlags.SVSFlagsAsync | SpeechLib.SpeechVoiceSpeakFlags.SVSFPurgeBeforeSpeak));
 			}
-			else if (!NextGame_Shared.SharedCode.IsVista())
+			else if (!NextGame_Shared.SharedCode.IsVista() && Character != null)
 			{
                 Character.Stop(null);
 			}

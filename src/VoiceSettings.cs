@@ -136,24 +136,30 @@ public static VoiceSettings Load(string path)
 		{
 			try
 			{
-				FileStream fs = new FileStream(path, FileMode.Open);
-				IFormatter formatter = new BinaryFormatter();
-				// A type other than VoiceSettings named in the stream raises
-				// SerializationException, which propagates like every other error except
-				// FileNotFoundException.
-				formatter.Binder = new VoiceSettingsBinder();
-				VoiceSettings voiceSettings = (formatter.Deserialize(fs)) as VoiceSettings;
-				fs.Close();
-				// For example, a saved "Microsoft Mary" loaded on Vista becomes "Microsoft Anna";
-				// other names are kept.
-				if (voiceSettings.voiceEngName.IndexOf("Microsoft Mary") >= 0 && SharedCode.IsVista())
-					voiceSettings.voiceEngName = "Microsoft Anna";
-				return voiceSettings;
+				using (FileStream fs = new FileStream(path, FileMode.Open))
+				{
+					IFormatter formatter = new BinaryFormatter();
+					// A type other than VoiceSettings named in the stream raises
+					// SerializationException, which propagates like every other error except
+					// FileNotFoundException and DirectoryNotFoundException.
+					formatter.Binder = new VoiceSettingsBinder();
+					VoiceSettings voiceSettings = (formatter.Deserialize(fs)) as VoiceSettings;
+					// For example, a saved "Microsoft Mary" loaded on Vista becomes "Microsoft Anna";
+					// other names are kept.
+					if (voiceSettings.voiceEngName.IndexOf("Microsoft Mary") >= 0 && SharedCode.IsVista())
+						voiceSettings.voiceEngName = "Microsoft Anna";
+					return voiceSettings;
+				}
 			} 
 			catch (FileNotFoundException e)
 			{
 				e.GetBaseException();
 				// A missing file yields a fresh defaults object instead of an error.
+				return new VoiceSettings();
+			}
+			catch (DirectoryNotFoundException)
+			{
+				// So does a missing Next Memory Game folder, as on the first run.
 				return new VoiceSettings();
 			}
 		}
@@ -169,10 +175,11 @@ public static VoiceSettings Load(string path)
 			{
 				// FileMode.Create overwrites an existing file; a missing Next Memory Game folder
 				// raises DirectoryNotFoundException, an IOException, so Save returns false.
-				FileStream fs = new FileStream(path, FileMode.Create);
-				IFormatter formatter = new BinaryFormatter();
-				formatter.Serialize(fs, this);
-				fs.Close();
+				using (FileStream fs = new FileStream(path, FileMode.Create))
+				{
+					IFormatter formatter = new BinaryFormatter();
+					formatter.Serialize(fs, this);
+				}
 				return true;
 			}
 			catch (IOException)

@@ -187,7 +187,7 @@ namespace MemoryGame.Tests
 		}
 
 		[Fact]
-		public void WithoutCharacterFilesTheAgentBoxIsDisabled()
+		public void WithoutCharacterFilesTheAgentBoxIsDisabledAndResetAndApplyKeepTheCharacter()
 		{
 			Helpers.WindowsFolder("speech/speech.dll", "msagent/agentsr.dll", "lhsp/tv/tv_enua.dll");
 			using (VoiceSet form = Helpers.NewVoiceSet())
@@ -199,6 +199,27 @@ namespace MemoryGame.Tests
 				Assert.False(box.Enabled);
 				Assert.False(Helpers.Find<ComboBox>(form, "msAgent").Enabled);
 				Assert.False(form.bShowAgent);
+				Helpers.Find<Button>(form, "buttonReset").PerformClick();
+				Helpers.Find<Button>(form, "buttonApply").PerformClick();
+				Assert.Equal("Merlin", form.currentCharacter);
+				Assert.Equal(0, form.voiceRate);
+			}
+		}
+
+		[Fact]
+		public void WithoutASpeechVoiceTheBarsResetAndApplyStillWork()
+		{
+			using (VoiceSet form = Helpers.NewVoiceSet())
+			{
+				form.Show();
+				// As when the speech engine could not be created in Load.
+				typeof(VoiceSet).GetField("voice", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(form, null);
+				Scroll(Helpers.Find<TrackBar>(form, "RateBar"), -6);
+				Helpers.Find<Button>(form, "buttonReset").PerformClick();
+				Scroll(Helpers.Find<TrackBar>(form, "VolumeBar"), 70);
+				Helpers.Find<Button>(form, "buttonApply").PerformClick();
+				Assert.Equal(0, form.voiceRate);
+				Assert.Equal(70, form.voiceVolume);
 			}
 		}
 
@@ -214,13 +235,17 @@ namespace MemoryGame.Tests
 			}
 		}
 
-		[Fact]
-		public void ApplyWithAMissingCharacterFileSaysSoAndOpensTheDownloadPage()
+		[Theory]
+		[InlineData("Merlin")]
+		[InlineData(null)]
+		public void ApplyWithAMissingCharacterFileSaysSoAndOpensTheDownloadPage(string character)
 		{
 			string windows = Helpers.WindowsFolder(Helpers.AgentFiles);
 			string opened = Helpers.Browser();
 			using (VoiceSet form = Helpers.NewVoiceSet())
 			{
+				// With no saved character none is selected.
+				form.currentCharacter = character;
 				form.bShowAgent = true;
 				form.Show();
 				File.Delete(Path.Combine(windows, "msagent/chars/Merlin.acs"));

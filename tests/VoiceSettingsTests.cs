@@ -107,6 +107,7 @@ namespace MemoryGame.Tests
 		{
 			string folder = Helpers.TempFolder();
 			Assert.Equal(100, VoiceSettings.Load(Path.Combine(folder, "missing.cfg")).VoiceVolume);
+			Assert.Equal(100, VoiceSettings.Load(Path.Combine(folder, "missing", "MemoryVoice.cfg")).VoiceVolume);
 			Assert.False(new VoiceSettings().Save(Path.Combine(folder, "missing", "MemoryVoice.cfg")));
 
 			string other = Path.Combine(folder, "other.cfg");
