@@ -17,9 +17,11 @@ namespace MemoryGame.Tests
 		/// <summary>
 		/// The dialog's live voice, which only its speech shows otherwise.
 		/// </summary>
+		static readonly FieldInfo VoiceField = typeof(VoiceSet).GetField("voice", BindingFlags.NonPublic | BindingFlags.Instance);
+
 		static SpeechLib.SpVoice Voice(VoiceSet form)
 		{
-			return (SpeechLib.SpVoice)typeof(VoiceSet).GetField("voice", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
+			return (SpeechLib.SpVoice)VoiceField.GetValue(form);
 		}
 
 		static void Scroll(TrackBar bar, int value)
@@ -213,7 +215,7 @@ namespace MemoryGame.Tests
 			{
 				form.Show();
 				// As when the speech engine could not be created in Load.
-				typeof(VoiceSet).GetField("voice", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(form, null);
+				VoiceField.SetValue(form, null);
 				Scroll(Helpers.Find<TrackBar>(form, "RateBar"), -6);
 				Helpers.Find<Button>(form, "buttonReset").PerformClick();
 				Scroll(Helpers.Find<TrackBar>(form, "VolumeBar"), 70);
