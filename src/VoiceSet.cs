@@ -172,7 +172,7 @@ namespace MemoryGame
             this.RateBar.Size = new System.Drawing.Size(304, 45);
             this.RateBar.TabIndex = 13;
             this.RateBar.TickStyle = System.Windows.Forms.TickStyle.None;
-            this.RateBar.Scroll += new System.EventHandler(this.trackBar1_Scroll);
+            this.RateBar.Scroll += new System.EventHandler(this.RateBar_Scroll);
             // 
             // labelSpeed
             // 
@@ -181,7 +181,7 @@ namespace MemoryGame
             this.labelSpeed.Size = new System.Drawing.Size(40, 26);
             this.labelSpeed.TabIndex = 1;
             this.labelSpeed.Text = "Speed:";
-            this.labelSpeed.Click += new System.EventHandler(this.label1_Click);
+            this.labelSpeed.Click += new System.EventHandler(this.labelSpeed_Click);
             // 
             // labelSlow
             // 
@@ -190,7 +190,7 @@ namespace MemoryGame
             this.labelSlow.Size = new System.Drawing.Size(40, 27);
             this.labelSlow.TabIndex = 2;
             this.labelSlow.Text = "Slow";
-            this.labelSlow.Click += new System.EventHandler(this.label2_Click);
+            this.labelSlow.Click += new System.EventHandler(this.labelSlow_Click);
             // 
             // labelFast
             // 
@@ -241,7 +241,7 @@ namespace MemoryGame
             this.VolumeBar.TabIndex = 15;
             this.VolumeBar.TickStyle = System.Windows.Forms.TickStyle.None;
             this.VolumeBar.Value = 100;
-            this.VolumeBar.Scroll += new System.EventHandler(this.trackBar2_Scroll);
+            this.VolumeBar.Scroll += new System.EventHandler(this.VolumeBar_Scroll);
             // 
             // labelVolume
             // 
@@ -403,12 +403,12 @@ namespace MemoryGame
 		}
 		#endregion
 
-		private void label1_Click(object sender, System.EventArgs e)
+		private void labelSpeed_Click(object sender, System.EventArgs e)
 		{
 		
 		}
 
-		private void label2_Click(object sender, System.EventArgs e)
+		private void labelSlow_Click(object sender, System.EventArgs e)
 		{
 		
 		}
@@ -703,7 +703,7 @@ namespace MemoryGame
 		/// Copies the bar into the shared voice as it moves. The voice is created in Load; when that
 		/// failed, only the bar moves, and Apply still reads its value.
 		/// </summary>
-		private void trackBar1_Scroll(object sender, System.EventArgs e)
+		private void RateBar_Scroll(object sender, System.EventArgs e)
 		{
 			if (voice != null)
 			{
@@ -715,7 +715,7 @@ namespace MemoryGame
 		/// <summary>
 		/// Same as the rate handler, for volume in the range 0 to 100.
 		/// </summary>
-		private void trackBar2_Scroll(object sender, System.EventArgs e)
+		private void VolumeBar_Scroll(object sender, System.EventArgs e)
 		{
 			if (voice != null)
 			{
