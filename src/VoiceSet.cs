@@ -777,7 +777,7 @@ namespace MemoryGame
                     acsPath = windowsPath + "msagent\\chars\\" + currentCharacter + ".acs";
                     if (File.Exists(acsPath) == true)
                     {
-                        axAgent1.Characters.Load(currentCharacter, @windowsPath + "msagent\\chars\\" + currentCharacter + ".acs");
+                        axAgent1.Characters.Load(currentCharacter, windowsPath + "msagent\\chars\\" + currentCharacter + ".acs");
                         Character = axAgent1.Characters[currentCharacter];
                         Character.LanguageID = 1033;
 
@@ -819,19 +819,18 @@ namespace MemoryGame
 		/// </summary>
 		private void buttonReset_Click(object sender, System.EventArgs e)
 		{
-			string variableEngVoice = "";
+			string defaultEngVoice = "";
             if (NextGame_Shared.SharedCode.IsVista())
             {
-                variableEngVoice = "Microsoft Anna";
+                defaultEngVoice = "Microsoft Anna";
             }
             else
             {
-                variableEngVoice = "Microsoft Mary";
+                defaultEngVoice = "Microsoft Mary";
             }
-			string variableChinVoice = "Microsoft Simplified Chinese";
 
-			engVoice.SelectedItem = variableEngVoice;
-			chinVoice.SelectedItem = variableChinVoice;
+			engVoice.SelectedItem = defaultEngVoice;
+			chinVoice.SelectedItem = "Microsoft Simplified Chinese";
 			if (msAgent.Items.Count > 0)
 			{
 				msAgent.SelectedIndex = 0;
