@@ -151,9 +151,8 @@ public static VoiceSettings Load(string path)
 					return voiceSettings;
 				}
 			} 
-			catch (FileNotFoundException e)
+			catch (FileNotFoundException)
 			{
-				e.GetBaseException();
 				// A missing file yields a fresh defaults object instead of an error.
 				return new VoiceSettings();
 			}
