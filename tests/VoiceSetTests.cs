@@ -8,10 +8,15 @@ namespace MemoryGame.Tests
 {
 	public class VoiceSetTests
 	{
+		/// <summary>
+		/// The Windows folder, with every Agent file, that each test starts with.
+		/// </summary>
+		readonly string windows;
+
 		public VoiceSetTests()
 		{
 			Helpers.StandardVoices();
-			Helpers.WindowsFolder(Helpers.AgentFiles);
+			windows = Helpers.WindowsFolder(Helpers.AgentFiles);
 		}
 
 		/// <summary>
@@ -153,7 +158,6 @@ namespace MemoryGame.Tests
 		[Fact]
 		public void AMissingAgentComponentAsksClearsTheBoxAndOpensTheDownloadPage()
 		{
-			string windows = Helpers.WindowsFolder(Helpers.AgentFiles);
 			File.Delete(Path.Combine(windows, "lhsp/tv/tv_enua.dll"));
 			string opened = Helpers.Browser();
 			using (VoiceSet form = Helpers.NewVoiceSet())
@@ -242,7 +246,6 @@ namespace MemoryGame.Tests
 		[InlineData(null)]
 		public void ApplyWithAMissingCharacterFileSaysSoAndOpensTheDownloadPage(string character)
 		{
-			string windows = Helpers.WindowsFolder(Helpers.AgentFiles);
 			string opened = Helpers.Browser();
 			using (VoiceSet form = Helpers.NewVoiceSet())
 			{
